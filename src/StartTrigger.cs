@@ -44,10 +44,10 @@ public class StartTrigger : MonoBehaviour,
 
             roatateStack += minusX;
 
-            // StartGame gets 2 once the accumulated drag exceeds 2 and 3 for anything below 2.
+            // StartGame gets 2 once the accumulated drag exceeds 2 and 3 once it is below -2.
             if (roatateStack > 2)
                 gameControl.StartGame(2);
-            else if (roatateStack < 2)
+            else if (roatateStack < -2)
                 gameControl.StartGame(3);
             
 
