@@ -73,6 +73,17 @@ public abstract class Play : IDisposable
     }
 
     /// <summary>
+    /// Spends the balls one by one, as hits do.
+    /// </summary>
+    protected void SpendAllBalls()
+    {
+        while (Scene.SnakeNodes.NodeCount > 0)
+        {
+            Scene.SnakeNodes.RemoveNode();
+        }
+    }
+
+    /// <summary>
     /// Turns the head to the angle by one touch drag (touch scenes only).
     /// </summary>
     protected void SteerTo(float angle)

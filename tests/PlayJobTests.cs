@@ -256,17 +256,6 @@ public class PlayJobTests : Play
     }
 
     /// <summary>
-    /// Spends the balls one by one, as hits do.
-    /// </summary>
-    private void SpendAllBalls()
-    {
-        while (Scene.SnakeNodes.NodeCount > 0)
-        {
-            Scene.SnakeNodes.RemoveNode();
-        }
-    }
-
-    /// <summary>
     /// Plays from home until the stage is cleared, with the bar set near its end.
     /// </summary>
     private void ClearStage()
