@@ -452,7 +452,7 @@ namespace UnityEngine
                     }
 
                     component.destroyed = true;
-                    component.gameObject.destroyed = true;
+                    component.gameObject.destroyed |= target is GameObject;
                     colliders.Remove(component as Collider);
                     bodies.Remove(component as Rigidbody);
                 }
