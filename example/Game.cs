@@ -93,19 +93,36 @@ public class Game
 
     public void Press()
     {
-        held = true;
-        Input.SetMouse(true, mouse);
+        Pointer(true);
+    }
+
+    public void Release()
+    {
+        Pointer(false);
+        Input.SetTouches();
+    }
+
+    /// <summary>
+    /// Presses or lets go on the play area: the home screen's StartTrigger in the touch build while
+    /// it is shown, the pillar otherwise.
+    /// </summary>
+    private void Pointer(bool down)
+    {
+        held = down;
+        Input.SetMouse(down, mouse);
+        PointerEventData data = new PointerEventData();
         if (touch)
         {
-            Input.SetTouches(new Touch { fingerId = 0, phase = TouchPhase.Began, position = mouse });
-            if (Scene.StartTrigger.gameObject.activeInHierarchy)
-            {
-                Engine.Guard(() => Scene.StartTrigger.OnPointerDown(new PointerEventData()));
-            }
+            Input.SetTouches(new Touch { fingerId = 0, phase = down ? TouchPhase.Began : TouchPhase.Ended, position = mouse });
         }
-        else
+
+        if (touch && Scene.StartTrigger.gameObject.activeInHierarchy)
         {
-            Engine.Guard(() => Scene.PillarRotation.OnPointerDown(new PointerEventData()));
+            Engine.Guard(() => { if (down) Scene.StartTrigger.OnPointerDown(data); else Scene.StartTrigger.OnPointerUp(data); });
+        }
+        else if (!touch)
+        {
+            Engine.Guard(() => { if (down) Scene.PillarRotation.OnPointerDown(data); else Scene.PillarRotation.OnPointerUp(data); });
         }
 
         PhysicsStep();
@@ -124,27 +141,6 @@ public class Game
         }
 
         PhysicsStep();
-    }
-
-    public void Release()
-    {
-        held = false;
-        Input.SetMouse(false, mouse);
-        if (touch)
-        {
-            Input.SetTouches(new Touch { fingerId = 0, phase = TouchPhase.Ended, position = mouse });
-            if (Scene.StartTrigger.gameObject.activeInHierarchy)
-            {
-                Engine.Guard(() => Scene.StartTrigger.OnPointerUp(new PointerEventData()));
-            }
-        }
-        else
-        {
-            Engine.Guard(() => Scene.PillarRotation.OnPointerUp(new PointerEventData()));
-        }
-
-        PhysicsStep();
-        Input.SetTouches();
     }
 
     private void PhysicsStep()
