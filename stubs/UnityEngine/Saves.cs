@@ -109,7 +109,7 @@ namespace UnityEngine
         {
             foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
             {
-                if ((field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && !field.IsNotSerialized)
+                if ((field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && !field.IsDefined(typeof(NonSerializedAttribute), false))
                 {
                     yield return field;
                 }
