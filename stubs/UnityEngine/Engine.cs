@@ -115,14 +115,6 @@ namespace UnityEngine
             }
         }
 
-        public static void Frames(int count)
-        {
-            for (int i = 0; i < count; i++)
-            {
-                Frame();
-            }
-        }
-
         public static void Frame()
         {
             frameCount++;
