@@ -194,7 +194,8 @@ public class Game
     }
 
     /// <summary>
-    /// The rings with their blocks and walls, the items, the head's angle and the texts on screen.
+    /// The rings with their blocks and walls, the items, the head's angle, the texts on screen and
+    /// the settings' licence panel.
     /// </summary>
     public string Look()
     {
@@ -207,7 +208,7 @@ public class Game
             {
                 float angle = Scene.AngleOf(block.transform.up);
                 float width = block.name.StartsWith("Twice") ? 72f : 36f;
-                look.Append(" block " + Degrees(angle) + "-" + Degrees((angle + width) % 360f) + " [" + ((TextMesh)Scene.Get(block, "hpCount")).text + "]");
+                look.Append(" block " + Degrees((angle - width + 360f) % 360f) + "-" + Degrees(angle) + " [" + ((TextMesh)Scene.Get(block, "hpCount")).text + "]");
             }
 
             foreach (Wall wall in Scene.Walls.Where(w => w.gameObject.activeSelf && w.transform.parent == ring.transform))
@@ -227,6 +228,12 @@ public class Game
         foreach (Text text in Scene.Texts.Where(t => t.gameObject.activeInHierarchy && t.text.Length > 0))
         {
             look.AppendLine(text.name + ": \"" + text.text + "\"");
+        }
+
+        Animator setting = Scene.Objects["SettingUI"].GetComponent<Animator>();
+        if (setting.gameObject.activeInHierarchy)
+        {
+            look.AppendLine("licence panel " + (setting.GetBool("ShowLicense") ? "open" : "shut"));
         }
 
         look.Append("StageText glyphs at x:");

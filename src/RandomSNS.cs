@@ -17,7 +17,7 @@ public class RandomSNS : MonoBehaviour
         for (int i = 0; i < snsButtons.Length; i++)
             snsButtons[i].SetActive(false);
 
-        // Assumes GetRandomCount returns an index below the array length.
-        snsButtons[(int)GetRandom.GetRandomCount(0, snsButtons.Length)].SetActive(true);
+        // The int Random.Range leaves the top out, so the index stays below the array length.
+        snsButtons[Random.Range(0, snsButtons.Length)].SetActive(true);
     }
 }

@@ -80,6 +80,8 @@ public class ResultUI : MonoBehaviour
         }
         if (_isClear)
         {
+            // A clear offers home at once, even after a countdown cut short by a revive.
+            NoneClearNSawAds();
             clearParticle.Play();
             SoundControl.PlaySound(E_SoundType.StageClear);
         }

@@ -15,9 +15,11 @@ public class SnakeNodeItem : MonoBehaviour
     [SerializeField]
     private float deadYPosition;
 
+    private int count;
+
     public int ItemCount
     {
-        get { return itemCount; }
+        get { return count; }
     }
 
     private void Awake()
@@ -27,8 +29,10 @@ public class SnakeNodeItem : MonoBehaviour
 
     private void OnEnable()
     {
-        // Keeps its serialized number until Appear sets one.
-        countText.text = itemCount.ToString();
+        // Each appearance starts from its serialized number; a number from Appear holds for that
+        // appearance only.
+        count = itemCount;
+        countText.text = count.ToString();
     }
 
     void FixedUpdate()
@@ -47,8 +51,8 @@ public class SnakeNodeItem : MonoBehaviour
 
     public void Appear(int _count)
     {
-        itemCount = _count;
-        countText.text = itemCount.ToString();
+        count = _count;
+        countText.text = count.ToString();
     }
 
     public void Disappear()

@@ -126,6 +126,8 @@ public class SnakeNodes : MonoBehaviour
     {
         hpText.gameObject.SetActive(true);
         headMeshs.gameObject.SetActive(true);
+        // A new run remembers no count for a revive.
+        restartNodeCount = 0;
 
         // A count of zero means the head died; the head object is kept, so the count only needs
         // restoring.

@@ -93,12 +93,16 @@ public abstract class Play : IDisposable
     }
 
     /// <summary>
-    /// The blocks of a ring with the angle each starts at and its width.
+    /// The blocks of a ring with the angle each starts at and its width; a block ends at its own angle.
     /// </summary>
     protected (Obstacle block, float angle, float width)[] BlocksOf(ObstacleWave_2 ring)
     {
         return Scene.Blocks.Where(b => b.gameObject.activeSelf && b.transform.parent == ring.transform)
-            .Select(b => (b, Scene.AngleOf(b.transform.up), b.name.StartsWith("Twice") ? 72f : 36f)).ToArray();
+            .Select(b =>
+            {
+                float width = b.name.StartsWith("Twice") ? 72f : 36f;
+                return (b, (Scene.AngleOf(b.transform.up) - width + 360f) % 360f, width);
+            }).ToArray();
     }
 
     /// <summary>

@@ -91,12 +91,12 @@ public class PlayJobTests : Play
         Do("drag 16", "release");
         Assert.True(TurnSince(start) < 0);
 
-        // A block's right edge just above the head turns it to the right.
+        // A block's right edge just above the head turns it to the right, until the head is clear.
         wall.ObstacleActiveFalse();
         start = HeadAngle;
-        spare.Appear(new[] { 1 }, new[] { E_ObstacleType.Normal }, new[] { start }, 4);
+        spare.Appear(new[] { 1 }, new[] { E_ObstacleType.Normal }, new[] { start + 36f }, 4);
         Do("wait 0.2");
-        Assert.InRange(-TurnSince(start), 5f, 9f);
+        Assert.InRange(-TurnSince(start), 12f, 15f);
     }
 
     [Fact]
@@ -137,16 +137,20 @@ public class PlayJobTests : Play
         ObstacleWave_2 ring = Scene.Rings.Single(r => r.IsActive);
         var target = BlocksOf(ring).Where(b => b.width == 36).OrderBy(b => b.block.ObstacleCount).First();
         Assert.InRange(target.block.ObstacleCount, 2, 3);
+        int number = target.block.ObstacleCount;
         SteerTo(target.angle + 18);
         Assert.True(WaitFor(() => SpeedControl.IsStopping, 5));
         float height = ring.transform.position.y;
-        int number = target.block.ObstacleCount;
-        Assert.True(WaitFor(() => target.block.ObstacleCount == number - 1, 0.2f));
+        Assert.Equal(number - 1, target.block.ObstacleCount);
         Assert.Equal((4 - 1).ToString(), Scene.SnakeNodes.HpText.text);
         Assert.Equal(target.block.GetColorToCount(), target.block.GetComponent<MeshRenderer>().material.color);
         Assert.True(Scene.Sounds[E_SoundType.Hit_Block].playCount > 0);
         Assert.Contains((ParticleSystem[])Scene.Get(Scene.Objects["AttackParticles"].GetComponent<SnakeAttackParticle>(), "attackParticles"), p => p.playCount > 0);
         Assert.Equal(height, ring.transform.position.y);
+        Do("wait 0.017");
+        Assert.Equal(number - 1, target.block.ObstacleCount);
+        Do("wait 0.017");
+        Assert.Equal(number - 2, target.block.ObstacleCount);
 
         Assert.True(WaitFor(() => !target.block.gameObject.activeSelf, 1));
         Assert.Equal(1, Scene.Sounds[E_SoundType.Bloken].playCount);
@@ -161,14 +165,19 @@ public class PlayJobTests : Play
     public void PickingUpAnItemAddsItsNumberAndSegments()
     {
         Start(1, true);
+        foreach (SnakeNodeItem used in Scene.Items)
+        {
+            used.Appear(2);
+        }
+
         Do("press", "release", "wait 0.2");
         SnakeNodeItem item = Scene.Items.Where(i => i.gameObject.activeSelf).OrderBy(i => i.transform.position.y).First();
         SteerTo(Scene.AngleOf(-item.transform.forward));
         int sounds = Scene.Sounds[E_SoundType.Get_Item].playCount;
         Assert.True(WaitFor(() => !item.gameObject.activeSelf, 3));
-        Assert.Equal((4 + item.ItemCount).ToString(), Scene.SnakeNodes.HpText.text);
+        Assert.Equal("5", Scene.SnakeNodes.HpText.text);
         Assert.Equal(4, Scene.SnakeNodes.SnakeMoveNodeList.Count);
-        Assert.True(WaitFor(() => Scene.SnakeNodes.SnakeMoveNodeList.Count == 4 + item.ItemCount, 0.5f));
+        Assert.True(WaitFor(() => Scene.SnakeNodes.SnakeMoveNodeList.Count == 5, 0.5f));
         Assert.True(Scene.Sounds[E_SoundType.Get_Item].playCount >= sounds + 2);
     }
 
@@ -242,7 +251,12 @@ public class PlayJobTests : Play
     public void ReviveWatchesAVideoAndBringsTheChainBack(int stage, string number, bool fever)
     {
         Start();
-        Do("click stage " + (stage - 1), "press", "release", "wait 0.3");
+        Do("press", "release", "wait 0.3");
+        Scene.SnakeNodes.StartCoroutine(Scene.SnakeNodes.AddNodeRoutine(2));
+        Do("wait 0.5");
+        SpendAllBalls();
+        Assert.True(WaitFor(() => Scene.Objects["ToHomeButton"].activeInHierarchy, 5));
+        Do("click home", "wait 0.5", "click stage " + (stage - 1), "press", "release", "wait 0.3");
         SpendAllBalls();
         Assert.True(WaitFor(() => Scene.Objects["ReviveButton"].activeInHierarchy, 3));
         Do("wait 0.2", "click revive", "wait 0.2");
@@ -273,7 +287,10 @@ public class PlayJobTests : Play
     public void TouchingTheClearRingClearsTheStage()
     {
         Start(2, true);
-        Do("click stage 2");
+        Do("click stage 2", "press", "release", "wait 0.3");
+        SpendAllBalls();
+        Assert.True(WaitFor(() => Scene.Objects["ReviveButton"].activeInHierarchy, 3));
+        Do("wait 0.2", "click revive");
         ClearStage();
         Assert.All((Rigidbody[])Scene.Get(Scene.ClearWave, "rigidbodys"), piece => Assert.Null(piece.transform.parent));
         Assert.Equal(4, GameStage.Instance.Stage);
@@ -283,6 +300,10 @@ public class PlayJobTests : Play
         Assert.False(Scene.Objects["NoneClearIcon"].activeSelf);
         Assert.Equal(1, Scene.Objects["ClearParticle"].GetComponent<ParticleSystem>().playCount);
         Assert.Equal(1, Scene.Sounds[E_SoundType.StageClear].playCount);
+        Assert.False(Scene.Objects["MoreCountText"].activeSelf);
+        Assert.False(Scene.Objects["ReviveButton"].activeInHierarchy);
+        Do("wait 0.2", "click home", "wait 0.5");
+        Assert.Equal(E_UIType.RatingUI, Screen);
         Start();
         Assert.Equal("STAGE 04", Scene.StageLabel.text);
     }

@@ -28,6 +28,15 @@ public class ScreenJobTests : Play
         Assert.Equal(Color.black, First(locked, "meshs").GetComponent<SkinnedMeshRenderer>().material.color);
         Assert.StartsWith("'ball' is not on screen", Do("click ball 3"));
 
+        Text left = Scene.Objects["LeftAds"].GetComponent<Text>();
+        Assert.Equal("3 Ads", left.text);
+        Assert.StartsWith("'ball' is not on screen", Do("click ball 2"));
+        Do("click ads-ball");
+        Assert.Equal("2 Ads", left.text);
+        Assert.True(Logged("ADManager.ShowRewardedVideo"));
+        Do("click ads-ball", "click ads-ball");
+        Assert.False(Scene.Objects["AdsBall"].activeSelf);
+
         Do("click ball 2");
         Assert.Equal(2, BallCollectData.Instance.ChoiceBall);
         Assert.True(First(Scene.BallButtons[2], "choiceObejcts").activeSelf);
@@ -38,14 +47,6 @@ public class ScreenJobTests : Play
             Assert.True(looks[2].activeSelf);
             Assert.False(looks[1].activeSelf);
         });
-
-        Text left = Scene.Objects["LeftAds"].GetComponent<Text>();
-        Assert.Equal("3 Ads", left.text);
-        Do("click ads-ball");
-        Assert.Equal("2 Ads", left.text);
-        Assert.True(Logged("ADManager.ShowRewardedVideo"));
-        Do("click ads-ball", "click ads-ball");
-        Assert.False(Scene.Objects["AdsBall"].activeSelf);
 
         Do("click shop-close", "wait 1");
         Assert.Equal(E_UIType.HomeUI, Screen);
@@ -77,6 +78,10 @@ public class ScreenJobTests : Play
         Assert.True(animator.GetBool("ShowLicense"));
         Do("click license");
         Assert.False(animator.GetBool("ShowLicense"));
+        Do("click license", "click setting-close", "wait 1", "click setting", "wait 1");
+        Assert.False(animator.GetBool("ShowLicense"));
+        Do("click license");
+        Assert.True(animator.GetBool("ShowLicense"));
         Do("click restore");
         Assert.True(Logged("IapManager.RestorePurchases"));
         Do("click setting-close", "wait 1");
@@ -129,7 +134,8 @@ public class ScreenJobTests : Play
     [Fact]
     public void LinksOpenTheirAddresses()
     {
-        Start();
+        // This seed draws the top of the range for the SNS button.
+        Start(42417545);
         GameObject facebook = Scene.Objects["FacebookButton"];
         Assert.NotEqual(facebook.activeSelf, Scene.Objects["YoutubeButton"].activeSelf);
         Do(facebook.activeSelf ? "click facebook" : "click youtube");
@@ -164,12 +170,12 @@ public class ScreenJobTests : Play
         Start();
         IapManager.Instance.AnswerPaidForTest();
         Do("click stage 4", "click noads", "click setting", "wait 1", "click sound", "click setting-close", "wait 1",
-            "click shop", "wait 1", "click ball 2", "click ads-ball");
+            "click shop", "wait 1", "click ball 0", "click ads-ball");
         Start();
         Assert.Equal("STAGE 05", Scene.StageLabel.text);
         Assert.True(SoundControl.IsMute);
         Assert.False(ADManager.Instance.IsBannerShown);
-        Assert.Equal(2, BallCollectData.Instance.ChoiceBall);
+        Assert.Equal(0, BallCollectData.Instance.ChoiceBall);
         Do("click shop", "wait 1");
         Assert.Equal("2 Ads", Scene.Objects["LeftAds"].GetComponent<Text>().text);
 

@@ -106,7 +106,7 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Keeps the triggers it was given, in order, and its bools.
+    /// Keeps the triggers it was given, in order, and its bools until its object is switched off.
     /// </summary>
     public class Animator : Component
     {
@@ -126,6 +126,11 @@ namespace UnityEngine
         public bool GetBool(string name)
         {
             return bools.TryGetValue(name, out bool value) && value;
+        }
+
+        internal void ResetParameters()
+        {
+            bools.Clear();
         }
     }
 }

@@ -349,6 +349,16 @@ namespace UnityEngine
             {
                 routine.resumeTime = Time.time + seconds.seconds;
             }
+            else if (routine.wait is WaitUntil until)
+            {
+                // A condition that already holds when yielded lets the routine go on in this frame.
+                bool ready = false;
+                Guard(() => ready = until.predicate());
+                if (ready)
+                {
+                    Step(routine);
+                }
+            }
         }
 
         private static void ResumeFrameCoroutines()
