@@ -206,9 +206,7 @@ public class Game
             look.Append("ring at height " + ring.transform.position.y.ToString("0.0", CultureInfo.InvariantCulture) + ":");
             foreach (Obstacle block in Scene.Blocks.Where(b => b.gameObject.activeSelf && b.transform.parent == ring.transform).OrderBy(b => Scene.AngleOf(b.transform.up)))
             {
-                float angle = Scene.AngleOf(block.transform.up);
-                float width = block.name.StartsWith("Twice") ? 72f : 36f;
-                look.Append(" block " + Degrees((angle - width + 360f) % 360f) + "-" + Degrees(angle) + " [" + ((TextMesh)Scene.Get(block, "hpCount")).text + "]");
+                look.Append(" block " + Degrees(Scene.Span(block).start) + "-" + Degrees(Scene.AngleOf(block.transform.up)) + " [" + ((TextMesh)Scene.Get(block, "hpCount")).text + "]");
             }
 
             foreach (Wall wall in Scene.Walls.Where(w => w.gameObject.activeSelf && w.transform.parent == ring.transform))

@@ -31,8 +31,7 @@ public class SnakeNodeItem : MonoBehaviour
     {
         // Each appearance starts from its serialized number; a number from Appear holds for that
         // appearance only.
-        count = itemCount;
-        countText.text = count.ToString();
+        Appear(itemCount);
     }
 
     void FixedUpdate()

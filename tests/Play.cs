@@ -98,11 +98,7 @@ public abstract class Play : IDisposable
     protected (Obstacle block, float angle, float width)[] BlocksOf(ObstacleWave_2 ring)
     {
         return Scene.Blocks.Where(b => b.gameObject.activeSelf && b.transform.parent == ring.transform)
-            .Select(b =>
-            {
-                float width = b.name.StartsWith("Twice") ? 72f : 36f;
-                return (b, (Scene.AngleOf(b.transform.up) - width + 360f) % 360f, width);
-            }).ToArray();
+            .Select(b => (b, Scene.Span(b).start, Scene.Span(b).width)).ToArray();
     }
 
     /// <summary>
