@@ -111,13 +111,19 @@ public class BallChoiceButton : MonoBehaviour
         {
             // Types 3 to 14 use skinned meshes and get a fresh material copy per mesh.
             for (int i = 0; i < meshs.Length; i++)
+            {
+                Destroy(meshs[i].GetComponent<SkinnedMeshRenderer>().material);
                 meshs[i].GetComponent<SkinnedMeshRenderer>().material = new Material(baseMaterial) { color = (goalStage <= GameStage.Instance.Stage ? StageColorContainer.Instance.BallColors[GameStage.GetColorIndex()] : Color.black) };
+            }
         }
         else
         {
             // Remaining types use plain mesh renderers with a new material copy per mesh.
             for (int i = 0; i < meshs.Length; i++)
+            {
+                Destroy(meshs[i].GetComponent<MeshRenderer>().material);
                 meshs[i].GetComponent<MeshRenderer>().material = new Material(baseMaterial) { color = (goalStage <= GameStage.Instance.Stage ? StageColorContainer.Instance.BallColors[GameStage.GetColorIndex()] : Color.black) };
+            }
         }
     }
 }

@@ -79,7 +79,7 @@ public class NoItemManyObstacleSpawnPattern : ObstacleSpawnPattern
         {
             snakeNodes.AddNode(1, false);
         }
-        while (snakeNodes.NodeCount < 10)
+        while (snakeNodes.NodeCount > 10)
         {
             snakeNodes.RemoveNode();
         }

@@ -21,6 +21,7 @@ public class PillarColor : MonoBehaviour
     public void SetPillarColor()
     {
         // Fresh material so the shared base material keeps its colour.
+        Destroy(materialTemp);
         materialTemp = new Material(baseMaterial);
         materialTemp.color = StageColorContainer.Instance.PillarColors[GameStage.GetColorIndex()];
         meshRenderer.material = materialTemp;

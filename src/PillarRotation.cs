@@ -160,9 +160,9 @@ public class PillarRotation : MonoBehaviour, IPointerDownHandler, IPointerUpHand
 
             else if (firstTouch.phase == TouchPhase.Moved)
             {
-                // Touch uses the per-frame delta directly and, unlike the mouse path, is not
-                // clamped to da.
-                minusX = firstTouch.deltaPosition.x;
+                // Touch uses the per-frame delta, negated to the mouse path's sign (positive is
+                // left), and unlike the mouse path is not clamped to da.
+                minusX = -firstTouch.deltaPosition.x;
 
                 if (minusX < 0 && !canRightRotate)
                 {

@@ -67,8 +67,8 @@ public class SnakeFever : MonoBehaviour
     }
 
     /// <summary>
-    /// Each fever block hit takes away six counts, and the tint changes as the count falls through
-    /// 4 and 2.
+    /// Each fever block hit takes away two counts, and the tint changes as the count falls through
+    /// 4 and 2; the third hit ends fever.
     /// </summary>
     public void MinusFeverCount()
     {
@@ -77,7 +77,7 @@ public class SnakeFever : MonoBehaviour
             return;
         }
 
-        feverCount = feverCount - MaxFeverCount;
+        feverCount = feverCount - 2;
 
         if(feverCount == 0)
         {

@@ -38,6 +38,12 @@ public class SnakeHead : MonoBehaviour
         GameControl.ResetEvent += ReSetting;
     }
 
+    private void OnDestroy()
+    {
+        GameControl.RecoverEvent -= ReSetting;
+        GameControl.ResetEvent -= ReSetting;
+    }
+
     private void OnEnable()
     {
         StartCoroutine(AttackObstacle());

@@ -29,6 +29,7 @@ public class SnakeItemSpawnControl : MonoBehaviour
                     if(Mathf.Abs(Mathf.Abs(listY[k]) - Mathf.Abs(spawnY)) < 3.0f - failCount)
                     {
                         excuteFlag = true;
+                        failCount += 0.03f;
                         break;
                     }
                     failCount += 0.03f;
@@ -61,6 +62,7 @@ public class SnakeItemSpawnControl : MonoBehaviour
                     if(Mathf.Abs(Mathf.Abs(listY[k]) - Mathf.Abs(spawnY)) < 3.0f - failCount)
                     {
                         excuteFlag = true;
+                        failCount += 0.03f;
                         break;
                     }
                     failCount += 0.03f;

@@ -17,8 +17,6 @@ public class SnakeSideTrigger : MonoBehaviour
 
     private void FixedUpdate()
     {
-        SET();
-
         if(leftWallUp)
         {
             headRigidbody.velocity = Vector3.zero;
@@ -35,6 +33,9 @@ public class SnakeSideTrigger : MonoBehaviour
             headRigidbody.velocity = Vector3.zero;
         }
 
+        // The flags are read before SET renews them, so an overlap found in OnTriggerStay after the
+        // last step still turns the head.
+        SET();
     }
 
     public void SetCanRotate(bool _right, bool _left)

@@ -35,6 +35,7 @@ public class StageClearWave : MonoBehaviour
     {
         for (int i = 0; i < meshRenderers.Length; ++i)
         {
+            Destroy(meshRenderers[i].material);
             // Alternates end and start colours around the ring.
             if (i % 2 == 0)
             {

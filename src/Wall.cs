@@ -28,6 +28,7 @@ public class Wall : MonoBehaviour
     private void OnEnable()
     {
         // Each enable gets a fresh material in the current stage colour.
+        Destroy(meshRenderer.material);
         meshRenderer.material = new Material(baseMaterial) { color = StageColorContainer.Instance.ObstacleColors[GameStage.GetColorIndex()].StartColor } ;
     }
 

@@ -88,7 +88,7 @@ public abstract class Play : IDisposable
     /// </summary>
     protected void SteerTo(float angle)
     {
-        float turn = -TurnSince(angle);
+        float turn = TurnSince(angle);
         Do("press", "drag " + (turn * 10f / (30f * 0.02f)).ToString(System.Globalization.CultureInfo.InvariantCulture), "release");
     }
 

@@ -106,7 +106,7 @@ public class PlayJobTests : Play
         Do("press", "release", "wait 0.2");
         float start = HeadAngle;
         Do("press", "drag 100");
-        Assert.Equal(6f, TurnSince(start), 2);
+        Assert.Equal(-6f, TurnSince(start), 2);
     }
 
     [Fact]
@@ -200,9 +200,9 @@ public class PlayJobTests : Play
         ObstacleWave_2 next = Scene.Rings.Where(r => r.IsActive && r.transform.position.y > 1.5f).OrderBy(r => r.transform.position.y).First();
         var blocks = BlocksOf(next);
         SteerTo(blocks[0].angle + blocks[0].width / 2);
-        Assert.True(WaitFor(() => !SnakeFever.IsFever, 5));
+        Assert.True(WaitFor(() => BlocksOf(next).Length == 0, 5));
+        Assert.True(SnakeFever.IsFever);
         Assert.All(blocks, b => Assert.Null(b.block.transform.parent));
-        Assert.Empty(BlocksOf(next));
         Assert.True(WaitFor(() => blocks.All(b => !b.block.gameObject.activeSelf && !b.block.IsActive), 2));
         Assert.All(blocks, b => Assert.Equal("NormalObstaclePool", b.block.transform.parent.name.Replace("Twice", "Normal")));
     }
@@ -365,6 +365,9 @@ public class PlayJobTests : Play
             case 2:
                 Assert.Equal("99", Scene.SnakeNodes.HpText.text);
                 Assert.Equal(360, blocks.Sum(b => b.width));
+                Scene.Patterns[2].Recover();
+                Do("wait 0.2");
+                Assert.Equal("10", Scene.SnakeNodes.HpText.text);
                 break;
             case 3:
                 Assert.Empty(blocks);

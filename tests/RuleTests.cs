@@ -93,6 +93,10 @@ public class RuleTests : Play
         fever.AddFeverCount();
         Assert.Equal(0.9f, SpeedControl.Speed, 4);
         fever.MinusFeverCount();
+        fever.MinusFeverCount();
+        Assert.True(SnakeFever.IsFever);
+        Assert.All(Scene.SnakeNodes.SnakeMoveNodeList, node => Assert.Equal(new Color(155f / 255f, 0f, 0f), node.NowMaterial.color));
+        fever.MinusFeverCount();
         Assert.False(SnakeFever.IsFever);
         Assert.Equal(0.302f, SpeedControl.Speed, 4);
         Assert.Equal(Scene.Colors.BallColors[0], Scene.SnakeNodes.HpText.color);
