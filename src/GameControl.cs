@@ -97,7 +97,7 @@ public class GameControl : MonoBehaviour
                 uiControl.StartCoroutine(uiControl.ChangeUI(E_UIType.ResultUI, 0.2f, E_UIType.PlayingUI, 0.2f, false));
                 isPlaying = true;
                 // Each revive adds a fresh tracker component to this object.
-                Percent.Event.PercentTracker percentTracker = this.gameObject.AddComponent<Percent.Event.PercentTracker>() as Percent.Event.PercentTracker;
+                PercentTracker percentTracker = this.gameObject.AddComponent<PercentTracker>();
                 percentTracker.triggerSeeAdsReward();
             });
         }
@@ -210,7 +210,7 @@ public class GameControl : MonoBehaviour
             {
                 ADManager.Instance.ShowInterstitialAd();
 
-                Percent.Event.PercentTracker percentTracker = this.gameObject.AddComponent<Percent.Event.PercentTracker>() as Percent.Event.PercentTracker;
+                PercentTracker percentTracker = this.gameObject.AddComponent<PercentTracker>();
                 percentTracker.triggerSeeAdsInterstitial();
             }
         }

@@ -42,7 +42,7 @@ public class GameStage
     {
         float stageConstant = 0.3f;
         // Stage 1 gives 0.302 and stage 100 gives 0.5; SpeedControl caps the default at 0.7.
-        float targetSpeed = (float)Instance.stage / 500f;
+        float targetSpeed = Instance.stage / 500f;
 
         return stageConstant + targetSpeed;
     }
@@ -57,7 +57,7 @@ public class GameStage
     public static int GetMaxObstacleCount()
     {
         // Stage 10 gives 9 + 11 = 20, capped at 50.
-        int maxObstacle = 9 + (int)((float)Instance.stage * 1.1f);
+        int maxObstacle = 9 + (int)(Instance.stage * 1.1f);
 
         if (maxObstacle > 50)
         {
@@ -70,7 +70,7 @@ public class GameStage
     public static int GetHarfObstacleAppearPercentage()
     {
         // Never below 50; stage 50 gives 65 and grows with no cap.
-        return (int)((float)Instance.stage * 1.3f) < 50 ? 50 : (int)((float)Instance.stage * 1.3f);
+        return (int)(Instance.stage * 1.3f) < 50 ? 50 : (int)(Instance.stage * 1.3f);
     }
 
 
@@ -83,7 +83,7 @@ public class GameStage
     public static int GetNothingObstaclePercentage()
     {
         // Stage 10 gives 25 - 2 = 23, never below 20.
-        int nothingPercenrage = 25 - (int)((float)Instance.stage * 0.2f);
+        int nothingPercenrage = 25 - (int)(Instance.stage * 0.2f);
 
         if (nothingPercenrage < 20)
         {
@@ -96,6 +96,6 @@ public class GameStage
     public static int GetWallAppearPercenrage()
     {
         // Works out as about 1.3 × stage + 10, capped at 50; stage 10 gives 23 - 10 + 10 = 23.
-        return (int)((float)Instance.stage * 2.3f) - instance.stage + 10 > 50 ? 50 : (int)((float)Instance.stage * 2.3f) - instance.stage + 10;
+        return (int)(Instance.stage * 2.3f) - instance.stage + 10 > 50 ? 50 : (int)(Instance.stage * 2.3f) - instance.stage + 10;
     }
 }

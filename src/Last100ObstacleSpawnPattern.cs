@@ -58,7 +58,7 @@ public class Last100ObstacleSpawnPattern : ObstacleSpawnPattern
         // Recovery resumes from half the item goal; with 370 items that is 185, progress 0.5 -
         // 0.02 = 0.48.
         itemAppearCount = maxItemCount / 2;
-        stageProgress.StageProgressValue = (((float)itemAppearCount / (float)maxItemCount) > 0.02) ? (float)itemAppearCount / (float)maxItemCount - 0.02f : 0;
+        stageProgress.StageProgressValue = (((float)itemAppearCount / maxItemCount) > 0.02) ? (float)itemAppearCount / maxItemCount - 0.02f : 0;
         SpeedControl.Start();
         // Speed moves from the default toward 0.8 as progress goes from 0 to 1.
         SpeedControl.Speed = Mathf.Lerp(SpeedControl.DefaultSpeed, 0.8f, stageProgress.StageProgressValue);
@@ -164,7 +164,7 @@ public class Last100ObstacleSpawnPattern : ObstacleSpawnPattern
 
         // Progress here comes from items spawned, not time: progress equals items / max minus
         // 0.02, floored at 0, and speed follows it.
-        stageProgress.StageProgressValue = (((float)itemAppearCount / (float)maxItemCount) > 0.02) ? (float)itemAppearCount / (float)maxItemCount - 0.02f : 0;
+        stageProgress.StageProgressValue = (((float)itemAppearCount / maxItemCount) > 0.02) ? (float)itemAppearCount / maxItemCount - 0.02f : 0;
         SpeedControl.Speed = Mathf.Lerp(SpeedControl.DefaultSpeed, 0.8f, stageProgress.StageProgressValue);
     }
 

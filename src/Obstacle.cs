@@ -68,7 +68,7 @@ public class Obstacle : MonoBehaviour
     {
         // Lerp clamps to 0..1, so any block with at least two thirds of the node count shows
         // endColor; e.g. 10 nodes, 4 hp gives t = 0.6.
-        return Color.Lerp(startColor, endColor, ((float)obstacleCount / (float)nodeCountToSpawn) * 1.5f);
+        return Color.Lerp(startColor, endColor, ((float)obstacleCount / nodeCountToSpawn) * 1.5f);
     }
 
     public void InitObstacle(int _obstacleCount, Transform _obstacleWaveTransform, float _angle, int _nodeCountToSpawn)

@@ -23,7 +23,7 @@ public class ObstacleSpawnPatternControl : MonoBehaviour
         {
             // Stage mod 12 divided by 3: stage 3 gives 1, 6 gives 2, 9 gives 3, 12 gives 0 and
             // becomes 4, so the array needs five entries.
-            int type = (GameStage.Instance.Stage - (12 * ((int)GameStage.Instance.Stage / 12))) / 3;
+            int type = (GameStage.Instance.Stage - (12 * (GameStage.Instance.Stage / 12))) / 3;
             if(type == 0)
             {
                 type = 4;

@@ -159,7 +159,7 @@ public class ObstacleWave : MonoBehaviour
             wall.transform.parent = this.gameObject.transform;
             wall.transform.localPosition = Vector3.zero - Vector3.forward * 0.0037f;
             walls.Add(wall);
-            wall.transform.localRotation = Quaternion.AngleAxis((float)(_angle + 6), Vector3.forward);
+            wall.transform.localRotation = Quaternion.AngleAxis(_angle + 6, Vector3.forward);
             isBeforeApeearWall = true;
         }
     }
@@ -177,7 +177,7 @@ public class ObstacleWave : MonoBehaviour
             // Spawn Y lies between 5 above the spawn trigger and 5 below the spawn position.
             snakeItemSpawnControl.ItempSpawn(obstacleWaveSpawnControl.ObstacleSpawnTriggerYPoint + 5.0f, 
                                                 obstacleWaveSpawnControl.ObstacleSpawnPosition - 5.0f, 
-                                                Quaternion.AngleAxis((float)_angle, Vector3.up));
+                                                Quaternion.AngleAxis(_angle, Vector3.up));
             snakeItemCount++;
         }
     }

@@ -56,7 +56,7 @@ public class SnakeFever : MonoBehaviour
         }
 
         feverCount += 1;
-        SpeedControl.Speed = Mathf.Lerp(SpeedControl.DefaultSpeed, 0.9f, (float)feverCount / (float)MaxFeverCount);
+        SpeedControl.Speed = Mathf.Lerp(SpeedControl.DefaultSpeed, 0.9f, (float)feverCount / MaxFeverCount);
         SpeedControl.BeforeSpeed = SpeedControl.Speed;
 
         // Reaching six counts enters fever.
@@ -102,7 +102,7 @@ public class SnakeFever : MonoBehaviour
 
         // The count divided by itself is 1 for any nonzero count, so this sets Lerp(1.05, 0.7,
         // 1/6), about 0.99.
-        SpeedControl.Speed = Mathf.Lerp(1.05f, 0.7f, (float)feverCount / feverCount / (float)MaxFeverCount);
+        SpeedControl.Speed = Mathf.Lerp(1.05f, 0.7f, (float)feverCount / feverCount / MaxFeverCount);
         SpeedControl.BeforeSpeed = SpeedControl.Speed ;
     }
 
@@ -112,7 +112,7 @@ public class SnakeFever : MonoBehaviour
         // Fever can be entered directly, so the count is forced to the maximum, which makes the
         // speed exactly 0.9.
         feverCount = MaxFeverCount;
-        SpeedControl.Speed = Mathf.Lerp(SpeedControl.DefaultSpeed, 0.9f, (float)feverCount / (float)MaxFeverCount);
+        SpeedControl.Speed = Mathf.Lerp(SpeedControl.DefaultSpeed, 0.9f, (float)feverCount / MaxFeverCount);
         SpeedControl.BeforeSpeed = SpeedControl.Speed;
         SpeedControl.Start();
         isFever = true;

@@ -96,7 +96,7 @@ namespace UnityEngine.UI
 				string line = lines[i];
 				// Shifts a centred line back by half its added width and a right-aligned line by
 				// all of it, keeping the anchor in place.
-				float lineOffset = ((float)(line.Length - 1) * letterOffset * alignmentFactor);
+				float lineOffset = (line.Length - 1) * letterOffset * alignmentFactor;
 				for (int j = 0; j < line.Length; j++)
 				{
 					int vertIndex0 = glyphIndex * 6;
@@ -116,7 +116,7 @@ namespace UnityEngine.UI
 					UIVertex vert3 = verts[vertIndex3];
 					UIVertex vert4 = verts[vertIndex4];
 					UIVertex vert5 = verts[vertIndex5];
-					Vector3 offset = Vector3.right * (letterOffset * (float)j - lineOffset);
+					Vector3 offset = Vector3.right * (letterOffset * j - lineOffset);
 					vert0.position += offset;
 					vert1.position += offset;
 					vert2.position += offset;
