@@ -82,7 +82,7 @@ public class Just1ItemObstacleSpawnPattern : ObstacleSpawnPattern
 
         // With 10 nodes this is (int)15 / 3 = 5, so a slot counts as large when its count exceeds
         // 10.
-        int DiscordlogicCount = (int)(_nodeCount * 1.5) / 3;
+        int maxNodeCount = (int)(_nodeCount * 1.5) / 3;
 
         int startAngle = (int)(GetRandom.GetRandomCount(0, 360.0f));
         int endAngle = 360;
@@ -117,11 +117,11 @@ public class Just1ItemObstacleSpawnPattern : ObstacleSpawnPattern
             }
             else
             {
-                // Counts are 1 to 5, so with 4 or more nodes DiscordlogicCount * 2 is at least 4
+                // Counts are 1 to 5, so with 4 or more nodes maxNodeCount * 2 is at least 4
                 // and Twice slots become rare.
                 obstacleCountList.Add(Random.Range(1, 5 + 1));
 
-                if (obstacleCountList[obstacleCountList.Count - 1] > DiscordlogicCount * 2)
+                if (obstacleCountList[obstacleCountList.Count - 1] > maxNodeCount * 2)
                 {
                     if (Random.Range(1, 101) < GameStage.GetHarfObstacleAppearPercentage() && angle + 72 <= endAngle)
                     {

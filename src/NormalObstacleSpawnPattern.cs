@@ -58,7 +58,7 @@ public class NormalObstacleSpawnPattern : ObstacleSpawnPattern
         List<float> obstacleAngleList = new List<float>();
 
         // With 10 nodes a slot counts as large when its count exceeds 10.
-        int DiscordlogicCount = (int)(_nodeCount * 1.5) / 3;
+        int maxNodeCount = (int)(_nodeCount * 1.5) / 3;
 
         int startAngle = (int)(GetRandom.GetRandomCount(0, 360.0f));
         int endAngle = 360;
@@ -77,7 +77,7 @@ public class NormalObstacleSpawnPattern : ObstacleSpawnPattern
             {
                 obstacleCountList.Add(GetObstacleCount(_nodeCount));
 
-                if (obstacleCountList[obstacleCountList.Count - 1] > DiscordlogicCount * 2)
+                if (obstacleCountList[obstacleCountList.Count - 1] > maxNodeCount * 2)
                 {
                     if (Random.Range(1, 101) < GameStage.GetHarfObstacleAppearPercentage() && angle + 72 <= endAngle)
                     {

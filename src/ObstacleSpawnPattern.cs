@@ -87,7 +87,7 @@ public abstract class ObstacleSpawnPattern : MonoBehaviour
         List<float> obstacleAngleList = new List<float>();
 
         // Integer steps: 7 nodes give (int)10.5 = 10, then 10 / 3 = 3.
-        int DiscordlogicCount = (int)(_nodeCount * 1.5) / 3;
+        int maxNodeCount = (int)(_nodeCount * 1.5) / 3;
 
         int startAngle = (int)(GetRandom.GetRandomCount(0, 360.0f));
         int endAngle = 360;
@@ -106,7 +106,7 @@ public abstract class ObstacleSpawnPattern : MonoBehaviour
             {
                 obstacleCountList.Add(GetObstacleCount(_nodeCount));
 
-                if (obstacleCountList[obstacleCountList.Count - 1] > DiscordlogicCount * 2)
+                if (obstacleCountList[obstacleCountList.Count - 1] > maxNodeCount * 2)
                 {
                     if (UnityEngine.Random.Range(1, 101) < GameStage.GetHarfObstacleAppearPercentage() && angle + 72 <= endAngle)
                     {

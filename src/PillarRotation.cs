@@ -34,7 +34,7 @@ public class PillarRotation : MonoBehaviour, IPointerDownHandler, IPointerUpHand
     /// Largest mouse drag in pixels that one physics step may turn by, so a fast flick cannot snap
     /// the head around.
     /// </summary>
-    private float da = 16;
+    private float maxDragPerStep = 16;
     private Vector2 beforeMouseVector = Vector2.zero;
 
 
@@ -58,7 +58,7 @@ public class PillarRotation : MonoBehaviour, IPointerDownHandler, IPointerUpHand
         }
     }
 
-    private Quaternion quaternionTempdd = Quaternion.identity;
+    private Quaternion quaternionTemp = Quaternion.identity;
 
     float roatateStack;
 
@@ -103,24 +103,24 @@ public class PillarRotation : MonoBehaviour, IPointerDownHandler, IPointerUpHand
                 if (minusX < 0 && !canRightRotate)
                 {
                     beforeMouseVector = Input.mousePosition;
-                    quaternionTempdd = Quaternion.identity;
+                    quaternionTemp = Quaternion.identity;
                     return;
                 }
                 else if (minusX > 0 && !canLeftRotate)
                 {
                     beforeMouseVector = Input.mousePosition;
-                    quaternionTempdd = Quaternion.identity;
+                    quaternionTemp = Quaternion.identity;
                     return;
                 }
 
-                // Clamps to the range -da to da, so at most 16 pixels count per step.
-                if (minusX > da)
+                // Clamps to plus or minus maxDragPerStep, so at most 16 pixels count per step.
+                if (minusX > maxDragPerStep)
                 {
-                    minusX = da;
+                    minusX = maxDragPerStep;
                 }
-                else if (minusX < -da)
+                else if (minusX < -maxDragPerStep)
                 {
-                    minusX = -da;
+                    minusX = -maxDragPerStep;
                 }
 
                 // Before play starts, drag is summed, and more than 2 pixels either way starts the
@@ -141,8 +141,8 @@ public class PillarRotation : MonoBehaviour, IPointerDownHandler, IPointerUpHand
 
                 // Rotation scales with the clamped drag and the step time; for example 16 pixels
                 // at power 30 and a 0.02 s step gives about 0.96 degrees.
-                quaternionTempdd = Quaternion.AngleAxis((minusX / 10) * rotatePower * Time.deltaTime, Vector3.up);
-                headRigidbody.MoveRotation(headRigidbody.gameObject.transform.rotation * quaternionTempdd);
+                quaternionTemp = Quaternion.AngleAxis((minusX / 10) * rotatePower * Time.deltaTime, Vector3.up);
+                headRigidbody.MoveRotation(headRigidbody.gameObject.transform.rotation * quaternionTemp);
                 snakeSideTrigger.SET();
 
                 beforeMouseVector = Input.mousePosition;
@@ -161,25 +161,25 @@ public class PillarRotation : MonoBehaviour, IPointerDownHandler, IPointerUpHand
             else if (firstTouch.phase == TouchPhase.Moved)
             {
                 // Touch uses the per-frame delta, negated to the mouse path's sign (positive is
-                // left), and unlike the mouse path is not clamped to da.
+                // left), and unlike the mouse path is not clamped to maxDragPerStep.
                 minusX = -firstTouch.deltaPosition.x;
 
                 if (minusX < 0 && !canRightRotate)
                 {
                     beforeMouseVector = Input.mousePosition;
-                    quaternionTempdd = Quaternion.identity;
+                    quaternionTemp = Quaternion.identity;
                     return;
                 }
                 else if (minusX > 0 && !canLeftRotate)
                 {
                     beforeMouseVector = Input.mousePosition;
-                    quaternionTempdd = Quaternion.identity;
+                    quaternionTemp = Quaternion.identity;
                     return;
                 }
 
-                quaternionTempdd = Quaternion.AngleAxis((minusX / 10) * rotatePower * Time.deltaTime, Vector3.up);
+                quaternionTemp = Quaternion.AngleAxis((minusX / 10) * rotatePower * Time.deltaTime, Vector3.up);
                 snakeSideTrigger.SET();
-                headRigidbody.MoveRotation(headRigidbody.gameObject.transform.rotation * quaternionTempdd);
+                headRigidbody.MoveRotation(headRigidbody.gameObject.transform.rotation * quaternionTemp);
                 snakeSideTrigger.SET();
 
                 beforeMouseVector = Input.mousePosition;

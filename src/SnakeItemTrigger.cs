@@ -8,7 +8,7 @@ public class SnakeItemTrigger : MonoBehaviour
     /// <summary>
     /// Only the latest pickup sound keeps running, so fast pickups do not stack sound loops.
     /// </summary>
-    Coroutine temp;
+    Coroutine soundRoutine;
 
     private void OnTriggerEnter(Collider other)
     {
@@ -20,12 +20,12 @@ public class SnakeItemTrigger : MonoBehaviour
             // removed.
             snakeNodes.StartCoroutine(snakeNodes.AddNodeRoutine(item.ItemCount));
 
-            if (temp != null)
+            if (soundRoutine != null)
             {
-                snakeNodes.StopCoroutine(temp);
+                snakeNodes.StopCoroutine(soundRoutine);
             }
 
-            temp = snakeNodes.StartCoroutine(snakeNodes.AddNodeSound(item.ItemCount));
+            soundRoutine = snakeNodes.StartCoroutine(snakeNodes.AddNodeSound(item.ItemCount));
             item.Disappear();
             SoundControl.PlaySound(E_SoundType.Get_Item);
         }

@@ -15,7 +15,7 @@ public class StartTrigger : MonoBehaviour,
     
     private Touch firstTouch;
 
-    private float da = 16;
+    private float maxDragPerStep = 16;
     private Vector2 beforeMouseVector = Vector2.zero;
     
     private float minusX;
@@ -37,10 +37,10 @@ public class StartTrigger : MonoBehaviour,
 
             // Clamps per-step movement to plus or minus 16 pixels so a fast swipe can't jump the
             // rotation.
-            if (minusX > da)
-                minusX = da;
-            else if (minusX < -da)
-                minusX = -da;
+            if (minusX > maxDragPerStep)
+                minusX = maxDragPerStep;
+            else if (minusX < -maxDragPerStep)
+                minusX = -maxDragPerStep;
 
             roatateStack += minusX;
 
