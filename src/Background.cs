@@ -27,7 +27,7 @@ public class Background : MonoBehaviour
     {
         // Shows stars only when the stage falls on position 17 of a 23-stage cycle; every other
         // stage shows snow.
-        if(GameStage.Instance.stage - GameStage.Instance.Stage / 23 * 23 == 17)
+        if(GameStage.Instance.stage - GameStage.Instance.Stage / GameStage.MaxStage * GameStage.MaxStage == 17)
         {
             starParticle.SetActive(true);
             snowParticle.SetActive(false);

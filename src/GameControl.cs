@@ -97,8 +97,7 @@ public class GameControl : MonoBehaviour
                 uiControl.StartCoroutine(uiControl.ChangeUI(E_UIType.ResultUI, 0.2f, E_UIType.PlayingUI, 0.2f, false));
                 isPlaying = true;
                 // Each revive adds a fresh tracker component to this object.
-                PercentTracker percentTracker = this.gameObject.AddComponent<PercentTracker>();
-                percentTracker.triggerSeeAdsReward();
+                this.gameObject.AddComponent<PercentTracker>().triggerSeeAdsReward();
             });
         }
         else
@@ -210,8 +209,7 @@ public class GameControl : MonoBehaviour
             {
                 ADManager.Instance.ShowInterstitialAd();
 
-                PercentTracker percentTracker = this.gameObject.AddComponent<PercentTracker>();
-                percentTracker.triggerSeeAdsInterstitial();
+                this.gameObject.AddComponent<PercentTracker>().triggerSeeAdsInterstitial();
             }
         }
 

@@ -121,7 +121,7 @@ public class SnakeHead : MonoBehaviour
                 // resumes.
                 if (obstacleCollider != null && obstacleCollider.ObstacleCount <= 0 && snakeNodes.NodeCount != 0)
                 {
-                    snakeNodes.RestartNodeCount = (snakeNodes.NodeCount);
+                    snakeNodes.RestartNodeCount = snakeNodes.NodeCount;
                     attackParticles.StopAllCoroutines();
                     attackSpeed = defaultAttackSpeed;
                     SpeedControl.Start();

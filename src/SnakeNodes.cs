@@ -50,12 +50,10 @@ public class SnakeNodes : MonoBehaviour
     /// </summary>
     public IEnumerator SnakeMovement()
     {
-        float timeTemp = 0;
         float lerpValue = 0;
         bool hadCorrection = false;
         while (true)
         {
-            timeTemp = 0;
             lerpValue = 0;
             hadCorrection = false;
 
@@ -68,9 +66,8 @@ public class SnakeNodes : MonoBehaviour
             }
 
             // At 18 per second a pass lasts about 1/18 s, roughly 3 frames at 60 fps.
-            while (timeTemp < 1.0f)
+            while (lerpValue < 1.0f)
             {
-                timeTemp += Time.deltaTime * 18.0f;
                 lerpValue += Time.deltaTime * 18.0f;
                 // Walks tail to head so each node blends toward its leader's pass-start rotation.
                 for (int i = snakeMoveNodeList.Count - 1; i > 0; i--)
@@ -108,7 +105,6 @@ public class SnakeNodes : MonoBehaviour
                 // is taken.
                 if (hadCorrection)
                 {
-                    timeTemp += Time.deltaTime * 18.0f;
                     lerpValue += Time.deltaTime * 18.0f;
                 }
 
