@@ -12,7 +12,8 @@ public class NoAds : MonoBehaviour
     [SerializeField] private AdsButton adsButton;
 
     /// <summary>
-    /// A missing or unparseable "Ads" value counts as true; the purchase stores false.
+    /// A missing "Ads" value counts as true and an unparseable one as false; the purchase stores
+    /// false.
     /// </summary>
     public bool IsNoAds
     {

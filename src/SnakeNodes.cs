@@ -292,7 +292,7 @@ public class SnakeNodes : MonoBehaviour
         }
 
         // On stages whose position in a cycle of 12 falls in the third block of three, and which
-        // are a multiple of 3 (e.g. stage 9), no segments are added back.
+        // are a multiple of 3 (e.g. stage 6), no segments are added back.
         if (GameStage.Instance.Stage % 3 == 0 && (GameStage.Instance.Stage - 12 * (GameStage.Instance.Stage / 12)) / 3 == 2)
         {
             return;

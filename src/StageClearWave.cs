@@ -78,7 +78,7 @@ public class StageClearWave : MonoBehaviour
 
         while (true)
         {
-            // Falls at 100 units per frame scaled by speed, faster than normal rings.
+            // Falls at speed units per 1/100 s, faster than normal rings, which use 1/60 s.
             waveRigidbody.MovePosition(gameObject.transform.position - Vector3.up * SpeedControl.Speed * Time.deltaTime * 100.0f);
 
             yield return new WaitForFixedUpdate();
