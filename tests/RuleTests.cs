@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules the jobs rest on: the stage formulas and save, the shared speed, the ball data, and in
+/// The rules play rests on: the stage formulas and save, the shared speed, the ball data, and in
 /// the scene fever counting, a block's damage and colour and the chain's segment cap.
 /// </summary>
 public class RuleTests : Play

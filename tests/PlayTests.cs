@@ -6,9 +6,9 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 1 to 12 of JOBS.md, each played through the scene of example/.
+/// The run, from launch to a cleared stage, played through the scene of example/.
 /// </summary>
-public class PlayJobTests : Play
+public class PlayTests : Play
 {
     private Color BallColor(int index)
     {

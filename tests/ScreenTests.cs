@@ -5,9 +5,10 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 13 to 20 of JOBS.md, each played through the scene of example/.
+/// The screens around the run: shop, settings, no-ads, exit, links, the stage debug, saves and
+/// letter spacing, played through the scene of example/.
 /// </summary>
-public class ScreenJobTests : Play
+public class ScreenTests : Play
 {
     private GameObject First(object component, string field)
     {
